@@ -106,13 +106,13 @@ public class SpinManager : MonoBehaviour
 
 	public void LeftUp()
 	{
-		InputRight = false;
+		InputLeft = false;
 		currentSpeed = 0.0f;
 	}
 
 	public void LeftDown()
 	{
-		InputRight = false;
+		InputLeft = true;
 		currentSpeed = 0.0f;
 	}
 
@@ -180,5 +180,6 @@ public class SpinManager : MonoBehaviour
 
 	private void setSpeed(float speed)
 	{
+		currentSpeed = speed;
 	}
 }

@@ -141,6 +141,16 @@ public class GameTests
 	}
 
 	[Fact]
+	public void SpinManager_LeftButton_TurnsAboutDownUntilReleased()
+	{
+		Run("GamePanel SetActive true", "SpinManager LeftDown", "frames 2");
+		Assert.Equal(330f, Spinner.transform.eulerAngles.y, 3);
+		Run("SpinManager LeftUp", "frames 1");
+		Assert.Equal(0f, Spinner.currentSpeed);
+		Assert.Equal(330f, Spinner.transform.eulerAngles.y, 3);
+	}
+
+	[Fact]
 	public void SpinManager_SpinTwice_StopsTheSpinnerAndTrailsUntilTheNextSpin()
 	{
 		TrailRenderer[] trails = scene.Script<Lines>().trails;
@@ -152,6 +162,20 @@ public class GameTests
 
 		Run("SpinManager Spin", "frames 1");
 		Assert.All(trails, trail => Assert.True(trail.emitting));
+	}
+
+	[Fact]
+	public void SpinManager_DetectSwipe_FlingInTheTouchAreaTurnsTheSpinner()
+	{
+		Run("touch moved 500 900 5 30 0.1", "SpinManager DetectSwipe");
+		Assert.Equal(300f, Spinner.transform.eulerAngles.y, 3);
+
+		Run("touch stationary 500 900", "SpinManager DetectSwipe", "touch moved 500 100 20 -5 0.1", "SpinManager DetectSwipe");
+		Assert.Equal(0f, Spinner.currentSpeed);
+		Assert.Equal(300f, Spinner.transform.eulerAngles.y, 3);
+
+		Run("touch moved 500 900 -20 5 0.1", "SpinManager DetectSwipe");
+		Assert.Equal(100f, Spinner.transform.eulerAngles.y, 3);
 	}
 
 	[Theory]
