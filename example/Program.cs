@@ -183,7 +183,7 @@ public class Scene
 		Console.WriteLine($"flip: rotation {flip.eulerAngles.x:0.#} height {flip.position.y:0.##}");
 		Console.WriteLine($"shadows: {Script<Light>().shadows} toggle {Script<Toggle>().isOn}; trails emit: {Script<TrailRenderer>().emitting}");
 		Console.WriteLine("drawing: " + (sprite == null ? "none" : sprite.texture.width + "x" + sprite.texture.height));
-		Console.WriteLine("saved: " + string.Join(" ", Directory.GetFiles(Application.persistentDataPath, "*.png").Select(Path.GetFileName).Order()));
+		Console.WriteLine("saved: " + string.Join(" ", Directory.GetFiles(Application.persistentDataPath).Select(Path.GetFileName).Order()));
 	}
 
 	public static void Main(string[] args)
@@ -196,7 +196,15 @@ public class Scene
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{
-			scene.Run(line.Trim());
+			// As in Unity, an exception in a script is reported and the game goes on.
+			try
+			{
+				scene.Run(line.Trim());
+			}
+			catch (Exception e)
+			{
+				Console.WriteLine("error: " + e.GetBaseException().Message);
+			}
 		}
 	}
 }

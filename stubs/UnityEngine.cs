@@ -227,7 +227,7 @@ namespace UnityEngine
 		public static int height = 1920;
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Stationary, Ended }
 
 	public enum KeyCode { None, A, D }
 
@@ -303,7 +303,7 @@ namespace UnityEngine
 		public static string productName = "";
 	}
 
-	public enum LightShadows { None, Hard, Soft }
+	public enum LightShadows { None, Hard }
 
 	public class Light : Behaviour
 	{
