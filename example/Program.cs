@@ -35,7 +35,6 @@ public class Scene
 		spinnerScreen.shadowToggle = Add<Toggle>(Make("ShadowToggle"));
 		spinnerScreen.d_Light = light;
 		spinnerScreen.SpinnerObj = Models("SpinnerObj");
-		Make("Stand").transform.SetParent(spinnerScreen.SpinnerObj.transform);
 
 		GameObject spinner = Models("Spinner");
 		Add<SpinManager>(spinner);
@@ -55,7 +54,7 @@ public class Scene
 		overScreen.blackColor = new Color(0f, 0f, 0f);
 		overScreen.bgColor = new Color(1f, 1f, 1f);
 
-		foreach (string name in new[] { "Main Camera", "Drawing Camera", "Directional Light", "Stand", "Spinner", "Flip", "HomePanel" })
+		foreach (string name in new[] { "Main Camera", "Drawing Camera", "Directional Light", "Spinner", "Flip", "HomePanel" })
 		{
 			Find(name).SetActive(true);
 		}

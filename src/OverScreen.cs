@@ -28,6 +28,7 @@ public class OverScreen : MonoBehaviour
         // The capture must run before Sprite.Create, which reads the texture it assigns; the
         // sprite spans the whole 1024x1024 texture with its pivot at the bottom-left corner.
         CaptureDrawing();
+        Destroy(drawing.sprite);
         drawing.sprite = Sprite.Create(texture, new Rect(0.0f, 0.0f, texture.width, texture.height), new Vector2(0.0f, 0.0f), 100.0f);
         drawing.gameObject.SetActive(true);
         AdsManager.Instance.ShowBanner();
@@ -82,6 +83,7 @@ public class OverScreen : MonoBehaviour
         RenderTexture renderTexture = new RenderTexture(1024, 1024, 24);
         camera.targetTexture = renderTexture;
 
+        Destroy(texture);
         texture = new Texture2D(1024, 1024, TextureFormat.RGB24, false);
         // Render must happen before ReadPixels, and RenderTexture.active must point at the target,
         // because ReadPixels copies from whatever render target is active.
@@ -193,7 +195,7 @@ public class OverScreen : MonoBehaviour
             intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject);
             intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), "Download " + Application.productName);
             intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), "market://details?id=" + Application.identifier);
-            intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
+            intentObject.Call<AndroidJavaObject>("setType", "image/png");
             AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
             currentActivity.Call("startActivity", intentObject);

@@ -35,7 +35,7 @@ public class RotateNFlip : MonoBehaviour
 		}
 
 
-		CurentAngle = Mathf.Abs(this.transform.localRotation.eulerAngles.x);
+		CurentAngle = Mathf.Abs(eulerAngles.x);
 		CurentAngle = ModAngle(CurentAngle);
 
 		// Folds the angle into 0..180 so the lift peaks at 180 degrees.

@@ -279,11 +279,11 @@ public class SpinnerScreen : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The loop hides every child but the last; the selected child is then shown.
+	/// The loop hides every child; the selected child is then shown.
 	/// </summary>
 	void showSpinner()
 	{
-		for(int i = 0; i < SpinnerObj.transform.childCount-1; i++)
+		for(int i = 0; i < SpinnerObj.transform.childCount; i++)
         {
 			SpinnerObj.transform.GetChild(i).gameObject.SetActive(false);
 		}
@@ -292,13 +292,12 @@ public class SpinnerScreen : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Next and Prev cycle only through the first childCount-1 children; for example with 5
-	/// children, index 3 wraps to 0.
+	/// Next and Prev cycle through all children; for example with 5 children, index 4 wraps to 0.
 	/// </summary>
 	public void Next()
 	{
 		Index++;
-		if (Index >= SpinnerObj.transform.childCount-1)
+		if (Index >= SpinnerObj.transform.childCount)
 		{
 			Index = 0;
 		}
@@ -310,7 +309,7 @@ public class SpinnerScreen : MonoBehaviour
 		Index--;
 		if (Index < 0)
 		{
-			Index = SpinnerObj.transform.childCount-2;
+			Index = SpinnerObj.transform.childCount-1;
 
 		}
 		showSpinner();

@@ -48,7 +48,7 @@ public class GameTests
 		Run("SpinnesPanel SetActive true");
 		Assert.True(Picker.shadowToggle.isOn);
 		Assert.Equal(LightShadows.Hard, Picker.d_Light.shadows);
-		Assert.Equal("Model0 Stand", scene.Shown("SpinnerObj"));
+		Assert.Equal("Model0", scene.Shown("SpinnerObj"));
 
 		Run("SpinnesPanel SetActive false");
 		Assert.False(scene.Find("SpinnerObj").activeSelf);
@@ -58,7 +58,7 @@ public class GameTests
 		Assert.True(scene.Find("SpinnerObj").activeSelf);
 		Assert.False(Picker.shadowToggle.isOn);
 		Assert.Equal(LightShadows.None, Picker.d_Light.shadows);
-		Assert.Equal("Model2 Stand", scene.Shown("SpinnerObj"));
+		Assert.Equal("Model2", scene.Shown("SpinnerObj"));
 	}
 
 	[Fact]
@@ -74,18 +74,18 @@ public class GameTests
 	}
 
 	[Fact]
-	public void SpinnerScreen_TouchSwipes_CycleOverAllChildrenAndShortOnesDoNothing()
+	public void SpinnerScreen_TouchSwipes_WrapAndShowOneModelAndShortOnesDoNothing()
 	{
 		Run("SpinnesPanel SetActive true");
 		TouchSwipe(100, 400);
-		Assert.Equal("Model1 Stand", scene.Shown("SpinnerObj"));
+		Assert.Equal("Model1", scene.Shown("SpinnerObj"));
 		TouchSwipe(100, 250);
-		Assert.Equal("Model1 Stand", scene.Shown("SpinnerObj"));
+		Assert.Equal("Model1", scene.Shown("SpinnerObj"));
 		TouchSwipe(400, 100);
 		TouchSwipe(400, 100);
-		Assert.Equal("Stand", scene.Shown("SpinnerObj"));
+		Assert.Equal("Model3", scene.Shown("SpinnerObj"));
 		TouchSwipe(100, 400);
-		Assert.Equal("Model0 Stand", scene.Shown("SpinnerObj"));
+		Assert.Equal("Model0", scene.Shown("SpinnerObj"));
 	}
 
 	[Fact]
@@ -93,16 +93,16 @@ public class GameTests
 	{
 		Run("SpinnesPanel SetActive true", "mouse down 100 900", "SpinnerScreen DetectSwipeM", "mouse up 400 900", "SpinnerScreen DetectSwipeM");
 		Assert.Equal(SpinnerScreen.Swipe.Right, SpinnerScreen.swipeDirection);
-		Assert.Equal("Model1 Stand", scene.Shown("SpinnerObj"));
+		Assert.Equal("Model1", scene.Shown("SpinnerObj"));
 	}
 
 	[Fact]
-	public void SpinnerScreen_NextAndPrev_WrapOverTheModelsOnly()
+	public void SpinnerScreen_NextAndPrev_WrapOverAllModels()
 	{
 		Run("SpinnesPanel SetActive true", "SpinnerScreen Prev");
-		Assert.Equal("Model3 Stand", scene.Shown("SpinnerObj"));
+		Assert.Equal("Model3", scene.Shown("SpinnerObj"));
 		Run("SpinnerScreen Next");
-		Assert.Equal("Model0 Stand", scene.Shown("SpinnerObj"));
+		Assert.Equal("Model0", scene.Shown("SpinnerObj"));
 	}
 
 	[Fact]
@@ -249,6 +249,6 @@ public class GameTests
 		Run("OverScreen ShareScreenshot");
 		string file = Directory.GetFiles(Application.persistentDataPath, "*.png").Single();
 		Assert.Equal(Screen.width, ImageResult.FromMemory(File.ReadAllBytes(file)).Width);
-		Assert.Contains("setType(image/jpeg)", AndroidJavaObject.startedActivity.calls);
+		Assert.Contains("setType(image/png)", AndroidJavaObject.startedActivity.calls);
 	}
 }
