@@ -5,12 +5,12 @@ using UnityEngine;
 /// </summary>
 public class RotateNFlip : MonoBehaviour
 {
-	private bool doingingFlip;
+	private bool doingFlip;
 	private Vector3 eulerAngles;
 	private Vector3 position;
-	private float inititalFlipRot;
+	private float initialFlipRot;
 	private float targetFlipRot;
-	private float CurentAngle;
+	private float CurrentAngle;
 	float jumpOffset = 3.38f;
 
 	private void Start()
@@ -21,7 +21,7 @@ public class RotateNFlip : MonoBehaviour
 
     private void Update()
     {
-		if (doingingFlip)
+		if (doingFlip)
 		{
 			// 180/1.3 degrees per second, so a half turn takes about 1.3 s.
 			eulerAngles.x = Mathf.MoveTowardsAngle(eulerAngles.x, targetFlipRot, Time.deltaTime * (180/1.3f));
@@ -30,22 +30,22 @@ public class RotateNFlip : MonoBehaviour
 			// MoveTowardsAngle lands exactly on the target, so the exact comparison ends the flip.
 			if (eulerAngles.x == targetFlipRot)
 			{
-				doingingFlip = false;
+				doingFlip = false;
 			}
 		}
 
 
-		CurentAngle = Mathf.Abs(eulerAngles.x);
-		CurentAngle = ModAngle(CurentAngle);
+		CurrentAngle = Mathf.Abs(eulerAngles.x);
+		CurrentAngle = ModAngle(CurrentAngle);
 
 		// Folds the angle into 0..180 so the lift peaks at 180 degrees.
-		while (CurentAngle>180)
+		while (CurrentAngle>180)
 		{
-			CurentAngle = CurentAngle - 180;
+			CurrentAngle = CurrentAngle - 180;
 		}
 
 		// Height is 0 at 0 degrees and 3.38 at 180; for example 90 degrees gives 1.69.
-		position.y = CurentAngle / (180 / jumpOffset);
+		position.y = CurrentAngle / (180 / jumpOffset);
 		this.transform.position = position;
 	}
 
@@ -64,9 +64,9 @@ public class RotateNFlip : MonoBehaviour
 
 
 
-	public void SetRotation(float v)
+	public void SetRotation(float angle)
     {
-		eulerAngles.x = v;
+		eulerAngles.x = angle;
 		this.transform.eulerAngles = eulerAngles;
     }
 
@@ -76,22 +76,17 @@ public class RotateNFlip : MonoBehaviour
 	/// </summary>
 	public void flip()
     {
-		inititalFlipRot = eulerAngles.x;
+		initialFlipRot = eulerAngles.x;
 
-		if (inititalFlipRot < 0)
+		if (initialFlipRot > 0)
 		{
-			inititalFlipRot *= 1;
-		}
-
-		if (inititalFlipRot > 0)
-		{
-			targetFlipRot = inititalFlipRot - 180;
+			targetFlipRot = initialFlipRot - 180;
 		}
 		else
 		{
-			targetFlipRot = inititalFlipRot + 180;
+			targetFlipRot = initialFlipRot + 180;
 		}
 
-		doingingFlip = true;
+		doingFlip = true;
 	}
 }
