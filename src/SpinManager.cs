@@ -20,7 +20,7 @@ public class SpinManager : MonoBehaviour
 	/// Evaluated with the screen size when the object is created, so it does not follow later
 	/// resolution changes.
 	/// </summary>
-	private Rect tuchArea = new Rect(0, Screen.height * 0.25f, Screen.width, Screen.height * 0.725f);
+	private Rect touchArea = new Rect(0, Screen.height * 0.25f, Screen.width, Screen.height * 0.725f);
 	public float currentSpeed;
 
 	private void FixedUpdate()
@@ -130,14 +130,14 @@ public class SpinManager : MonoBehaviour
 
 		if (Input.touches.Length > 0 && Input.touches[0].phase == TouchPhase.Moved)
 		{
-			if (tuchArea.Contains(Input.touches[0].position))
+			if (touchArea.Contains(Input.touches[0].position))
 			{
 				ProcessSwipe(Input.touches[0].deltaPosition / Input.touches[0].deltaTime);
 			}
 		}
 		else if (Input.touches.Length > 0 && Input.touches[0].phase == TouchPhase.Stationary)
 		{
-			if (tuchArea.Contains(Input.touches[0].position))
+			if (touchArea.Contains(Input.touches[0].position))
 			{
 				currentSpeed = 0.0f;
 			}
