@@ -181,7 +181,7 @@ public class OverScreen : MonoBehaviour
 
         byte[] dataToSave = ss.EncodeToPNG();
         string destination = Path.Combine(Application.persistentDataPath,
-                                  System.DateTime.Now.ToString("yyyy-MM-dd-HHmmss") + ".png");
+                                  DateTime.Now.ToString("yyyy-MM-dd-HHmmss") + ".png");
         File.WriteAllBytes(destination, dataToSave);
 
         if (!Application.isEditor)
